@@ -142,7 +142,8 @@ namespace BRATEZA.DataBaseManager
             else
             {
                 DataRow[] poRows = oTable.Select("", "CreateDate ASC");
-                for (int i = 0; i < int.Parse(sValue) && i < poRows.Length; i++)
+                int iCount = Math.Min(int.Parse(sValue), poRows.Length);
+                for (int i = 0; i < iCount; i++)
                 {
                     oResult.ImportRow(poRows[i]);
                 }
