@@ -64,6 +64,7 @@ namespace BRATEZA.ConfigurationSettings
 		Hashtable m_oSecuritySetting;  
 		short m_iCurrentLevel;
 		private static CSecuritySettings sm_oSecuritySettings;
+		private static CSecuritySettings sm_oReloadedSettings;
 		private CResourceManger m_oResourceManger;
 		private string m_sLoggedUserName;
 
@@ -71,6 +72,11 @@ namespace BRATEZA.ConfigurationSettings
 		{
 			m_oSecuritySetting  = new Hashtable();
 			m_iCurrentLevel = CGlobalSettings.GetMaxSecurityLevel();
+			if (sm_oReloadedSettings != null)
+			{
+				m_iCurrentLevel = sm_oReloadedSettings.m_iCurrentLevel;
+				m_sLoggedUserName = sm_oReloadedSettings.m_sLoggedUserName;
+			}
 		}
 
 		/// <summary>
@@ -96,10 +102,13 @@ namespace BRATEZA.ConfigurationSettings
 		}
 
 		/// <summary>
-		/// Clears the cached instance so the next GetInstance call reloads from the database.
+		/// Clears the cached instance so the next GetInstance call reloads from the database; the
+		/// rebuilt instance keeps the current level and logged user.
 		/// </summary>
 		public static void ReloadData()
 		{
+			if (sm_oSecuritySettings != null)
+				sm_oReloadedSettings = sm_oSecuritySettings;
 			sm_oSecuritySettings=null;
 		}
 

@@ -91,6 +91,7 @@ namespace BRATEZA.ConfigurationSettings
         System.Collections.Hashtable m_oSecuritySetting = null;
         short m_iCurrentLevel;
         private static CSecuritySettings sm_oSecuritySettings = null;
+        private static CSecuritySettings sm_oReloadedSettings = null;
         private CResourceManger m_oResourceManger = null;
 
         private string m_sLoggedUserName;
@@ -102,8 +103,13 @@ namespace BRATEZA.ConfigurationSettings
         {
             m_oSecuritySetting = new System.Collections.Hashtable();
             // Starts at the maximum level, so until SecurityLevel is set, every operation in the
-            // table passes.
+            // table passes. An instance rebuilt by ReloadData keeps the level and logged user.
             m_iCurrentLevel = CGlobalSettings.GetMaxSecurityLevel();
+            if (sm_oReloadedSettings != null)
+            {
+                m_iCurrentLevel = sm_oReloadedSettings.m_iCurrentLevel;
+                m_sLoggedUserName = sm_oReloadedSettings.m_sLoggedUserName;
+            }
         }
 
         /// <summary>
@@ -130,8 +136,9 @@ namespace BRATEZA.ConfigurationSettings
 
         public static void ReloadData()
         {
-            // A rebuilt instance starts again at the maximum level, so any level set earlier is
-            // lost.
+            // The rebuilt instance takes the level and logged user from the current one.
+            if (sm_oSecuritySettings != null)
+                sm_oReloadedSettings = sm_oSecuritySettings;
             sm_oSecuritySettings = null;
         }
         /// <summary>

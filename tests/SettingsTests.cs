@@ -246,6 +246,12 @@ namespace BRATEZA.ConfigurationSettings.Tests
             Assert.False(oSettings.OperationAllowed(SecuredOperations.Config_Security));
             Assert.True(oSettings.OperationAllowed(SecuredOperations.File_Print));
 
+            oSettings.LoggedUser = "oper";
+            CSecuritySettings.ReloadData();
+            oSettings = CSecuritySettings.GetInstance();
+            Assert.Equal("oper", oSettings.LoggedUser);
+            Assert.False(oSettings.OperationAllowed(SecuredOperations.Config_Security));
+
             oSettings.Items(28).MinimumLevel = 3;
             oSettings.Update();
             Assert.True(oSettings.OperationAllowed(SecuredOperations.Config_Security));
