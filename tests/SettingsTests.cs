@@ -145,9 +145,11 @@ namespace BRATEZA.ConfigurationSettings.Tests
             RegistryKey oKey = Fixture.Key("Communications");
             oKey.SetValue("InactivityTimeoutDefault", "");
             oKey.SetValue("EventWarningTimeout", "");
+            oKey.DeleteValue("InactivityDisconnectTimeout");
 
             CCommunicationSettings oSettings = new CCommunicationSettings();
             Assert.Equal(15, oSettings.InactivityTimeoutDefault);
+            Assert.Equal(15, oSettings.InactivityDisconnectTimeout);
             Assert.Equal(21, oSettings.InactivityTimeout);
             Assert.Equal(15, oSettings.EventWarningTimeout);
             Assert.Equal(24, oSettings.AutoIncrementalSave);

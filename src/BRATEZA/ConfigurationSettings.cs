@@ -687,7 +687,7 @@ namespace BRATEZA.ConfigurationSettings
 
             //InactivityTimeoutDefault
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
-            sValue = oSettings.GetValue("InactivityTimeoutDefault").ToString();
+            sValue = Convert.ToString(oSettings.GetValue("InactivityTimeoutDefault"));
             if (sValue == "")
             {
                 // 15 is the fallback. The three timeouts below default to whatever this resolves
@@ -701,7 +701,7 @@ namespace BRATEZA.ConfigurationSettings
             //InactivityTimeout
             sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
-            sValue = oSettings.GetValue("InactivityTimeout").ToString();
+            sValue = Convert.ToString(oSettings.GetValue("InactivityTimeout"));
             if (sValue == "")
             {
                 sValue = m_iInactivityTimeoutDefault.ToString();
@@ -712,7 +712,7 @@ namespace BRATEZA.ConfigurationSettings
             //InactivityDisconnectTimeout
             sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
-            sValue = oSettings.GetValue("InactivityDisconnectTimeout").ToString();
+            sValue = Convert.ToString(oSettings.GetValue("InactivityDisconnectTimeout"));
             if (sValue == "")
             {
                 sValue = m_iInactivityTimeoutDefault.ToString();
@@ -723,7 +723,7 @@ namespace BRATEZA.ConfigurationSettings
             //EventWarningTimeout
             sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
-            sValue = oSettings.GetValue("EventWarningTimeout").ToString();
+            sValue = Convert.ToString(oSettings.GetValue("EventWarningTimeout"));
             if (sValue == "")
             {
                 sValue = m_iInactivityTimeoutDefault.ToString();
@@ -735,7 +735,7 @@ namespace BRATEZA.ConfigurationSettings
             sValue = "";
             // ActionLocks lives under the Setup key, unlike the other values.
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Setup\\", true);
-            sValue = oSettings.GetValue("ActionLocks").ToString();
+            sValue = Convert.ToString(oSettings.GetValue("ActionLocks"));
             if (sValue == "")
             {
                 // The field is still 0 here, so an empty ActionLocks is written back as "0".
@@ -749,7 +749,7 @@ namespace BRATEZA.ConfigurationSettings
             //AutoIncrementalSave
             sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
-            sValue = oSettings.GetValue("AutoIncrementalSave").ToString();
+            sValue = Convert.ToString(oSettings.GetValue("AutoIncrementalSave"));
             if (sValue == "")
             {
                 sValue = m_iAutoIncrementalSave.ToString();
@@ -761,7 +761,7 @@ namespace BRATEZA.ConfigurationSettings
             sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             // Stored under the name NumOfRetryForModemBusy, not the property name.
-            sValue = oSettings.GetValue("NumOfRetryForModemBusy").ToString();
+            sValue = Convert.ToString(oSettings.GetValue("NumOfRetryForModemBusy"));
             if (sValue == "")
             {
                 sValue = m_iNumOfRetryForBusy.ToString();
