@@ -124,11 +124,12 @@ namespace BRATEZA.ConfigurationSettings
             }
 
             //Get the registry settings
-            RegistryKey oKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
-            // The key is opened with write access under LocalMachine. A missing key or value
+            RegistryKey oKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\");
+            // The key is opened read-only under LocalMachine. A missing key or value
             // leaves a null that throws here, and a non-numeric value makes int.Parse throw.
             // Either way Initialize fails.
-            m_iCOMPort = int.Parse(oKey.GetValue("Commport").ToString());
+            using (oKey)
+                m_iCOMPort = int.Parse(oKey.GetValue("Commport").ToString());
         }
 
         /// <summary>
@@ -157,7 +158,8 @@ namespace BRATEZA.ConfigurationSettings
             RegistryKey oKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             // The port is always written back, changed or not, and as a string, to match how
             // Initialize parses it.
-            oKey.SetValue("Commport", m_iCOMPort.ToString());
+            using (oKey)
+                oKey.SetValue("Commport", m_iCOMPort.ToString());
         }
 
         /// <summary>

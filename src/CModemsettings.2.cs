@@ -89,10 +89,11 @@ namespace BRATEZA.ConfigurationSettings
 
 			//Get COMPort value from Registry
 			RegistryKey rk;
-			rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ExampleVendor\\RPS\\Communications\\", true);
+			rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ExampleVendor\\RPS\\Communications\\");
 			// Throws if the key or the Commport value is missing or not numeric, which fails
 			// GetInstance.
-			m_iCOMPort = Int32.Parse(rk.GetValue("Commport").ToString());
+			using (rk)
+				m_iCOMPort = Int32.Parse(rk.GetValue("Commport").ToString());
 		}
 
 		/// <summary>
@@ -116,7 +117,8 @@ namespace BRATEZA.ConfigurationSettings
 
 			//Save comport value to registry
 			rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ExampleVendor\\RPS\\Communications\\", true);
-			rk.SetValue("Commport", this.m_iCOMPort.ToString());
+			using (rk)
+				rk.SetValue("Commport", this.m_iCOMPort.ToString());
 		}
 
 		public CPanelModemData Items(short i)
