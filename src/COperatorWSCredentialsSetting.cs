@@ -37,10 +37,9 @@ namespace BRATEZA.ConfigurationSettings
                     // which operator counts as loaded.
                     lastOperatorGUID = sOperatorGUID;
                 }
-                else if (lastOperatorGUID != ""&&lastOperatorGUID!=sOperatorGUID)
+                else if (lastOperatorGUID!=sOperatorGUID)
                 {
-                    // Reached when the requested GUID differs from the one last loaded. If the
-                    // last GUID is empty, the cached instance is returned for any GUID.
+                    // Reached when the requested GUID differs from the one last loaded.
                     sm_oOperatorWSCredentialsSettings = new COperatorWSCredentialsSetting();
                     sm_oOperatorWSCredentialsSettings.Initialize(sOperatorGUID);
                     lastOperatorGUID = sOperatorGUID;
