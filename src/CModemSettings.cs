@@ -65,24 +65,20 @@ namespace BRATEZA.ConfigurationSettings
         /// </summary>
         internal void Initialize()
         {
-            string sPanelCondition = "";
-            string sGroupCondition = "";
             m_oResourceManger = CResourceManger.GetInstance();
             DataTable oPanelTypesTable = CDatabaseManager.GetInstance().GetDataTable(TableType.Panel_Types);
             // Panel_Types rows are split at 1000. Types above it are matched against GroupID in
             // GROUPMODEM, and types below it against PanelTypeID in ModemData. A type of exactly
             // 1000 lands in neither set.
-            sPanelCondition = "PanelTypeID" + " > " + "1000";
-            sGroupCondition = "PanelTypeID" + " < " + "1000";
-            DataRow[] poPanelRow = oPanelTypesTable.Select(sPanelCondition);
-            DataRow[] poGroupRow = oPanelTypesTable.Select(sGroupCondition);
-            DataTable Table = CDatabaseManager.GetInstance().GetDataTable(TableType.GROUPMODEM);
+            DataRow[] poGroupRow = oPanelTypesTable.Select("PanelTypeID > 1000");
+            DataRow[] poPanelRow = oPanelTypesTable.Select("PanelTypeID < 1000");
+            DataTable GroupTable = CDatabaseManager.GetInstance().GetDataTable(TableType.GROUPMODEM);
             DataTable PanelTable = CDatabaseManager.GetInstance().GetDataTable(TableType.ModemData);
-            foreach (DataRow rowData in Table.Rows)
+            foreach (DataRow rowData in GroupTable.Rows)
             {
                 // The inner loop stops at the first matching type, so each GROUPMODEM row adds at
                 // most one entry. Rows with no matching type are skipped.
-                foreach (DataRow dr in poPanelRow)
+                foreach (DataRow dr in poGroupRow)
                 {
                     // The Installers Special library (PanelTypeID 1018) cannot be changed, so it is not added to the collection
                     if (Convert.ToInt32(rowData["GroupID"]) == Convert.ToInt32(dr[0]) && Convert.ToInt32(dr[0]) != 1018)
@@ -102,7 +98,7 @@ namespace BRATEZA.ConfigurationSettings
 
             foreach (DataRow rowData in PanelTable.Rows)
             {
-                foreach (DataRow dr in poGroupRow)
+                foreach (DataRow dr in poPanelRow)
                 {
 
                     if (Convert.ToInt32(rowData["PanelTypeID"]) == Convert.ToInt32(dr[0]))
