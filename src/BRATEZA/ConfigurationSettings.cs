@@ -683,7 +683,7 @@ namespace BRATEZA.ConfigurationSettings
         public CCommunicationSettings()
         {
             RegistryKey oSettings;
-            string sValue = "";
+            string sValue;
 
             //InactivityTimeoutDefault
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
@@ -699,7 +699,6 @@ namespace BRATEZA.ConfigurationSettings
             m_iInactivityTimeoutDefault = int.Parse(sValue);
 
             //InactivityTimeout
-            sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             sValue = Convert.ToString(oSettings.GetValue("InactivityTimeout"));
             if (sValue == "")
@@ -710,7 +709,6 @@ namespace BRATEZA.ConfigurationSettings
             m_iInactivityTimeout = int.Parse(sValue);
 
             //InactivityDisconnectTimeout
-            sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             sValue = Convert.ToString(oSettings.GetValue("InactivityDisconnectTimeout"));
             if (sValue == "")
@@ -721,7 +719,6 @@ namespace BRATEZA.ConfigurationSettings
             m_iInactivityDisconnectTimeout = int.Parse(sValue);
 
             //EventWarningTimeout
-            sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             sValue = Convert.ToString(oSettings.GetValue("EventWarningTimeout"));
             if (sValue == "")
@@ -732,7 +729,6 @@ namespace BRATEZA.ConfigurationSettings
             m_iEventWarningTimeout = int.Parse(sValue);
 
             //ActionLocks
-            sValue = "";
             // ActionLocks lives under the Setup key, unlike the other values.
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Setup\\", true);
             sValue = Convert.ToString(oSettings.GetValue("ActionLocks"));
@@ -747,7 +743,6 @@ namespace BRATEZA.ConfigurationSettings
 
 
             //AutoIncrementalSave
-            sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             sValue = Convert.ToString(oSettings.GetValue("AutoIncrementalSave"));
             if (sValue == "")
@@ -758,7 +753,6 @@ namespace BRATEZA.ConfigurationSettings
             m_iAutoIncrementalSave = int.Parse(sValue);
 
             //NumOfRetryForBusy
-            sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             // Stored under the name NumOfRetryForModemBusy, not the property name.
             sValue = Convert.ToString(oSettings.GetValue("NumOfRetryForModemBusy"));
@@ -770,7 +764,6 @@ namespace BRATEZA.ConfigurationSettings
             m_iNumOfRetryForBusy = int.Parse(sValue);
 
 
-            sValue = "";
             oSettings = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Ixdalin\\RPS\\Communications\\", true);
             // Yields "1" when the value name is missing. An empty value still falls back to the
             // field, which is 0.
