@@ -419,8 +419,7 @@ namespace BRATEZA.ConfigurationSettings
                 m_oActivityTypeSetting.Add(oActivityType.ActivityTypeID, oActivityType);
             }
 
-            CActivityLogSize oActivityLogSize;
-            oActivityLogSize = CActivityLogSize.GetInstance();
+            CActivityLogSize oActivityLogSize = CActivityLogSize.GetInstance();
             try
             {
                 oActivityLogSize = (CActivityLogSize)CDatabaseManager.GetInstance().GetRecord(DataType.ActivityLogSize, null);
@@ -452,12 +451,11 @@ namespace BRATEZA.ConfigurationSettings
         {
             CActivityLogSize oActivityLogSize = CActivityLogSize.GetInstance();
             oActivityLogSize.ActivityLogSize = m_iActivityLogSize;
-            object o = (object)m_iActivityLogSize;
             // The log size is saved first and any failure is ignored, so the activity type changes
             // below are still saved.
             try
             {
-                CDatabaseManager.GetInstance().SetRecord(DataType.ActivityLogSize, o);
+                CDatabaseManager.GetInstance().SetRecord(DataType.ActivityLogSize, m_iActivityLogSize);
             }
             catch
             {
@@ -468,7 +466,7 @@ namespace BRATEZA.ConfigurationSettings
             {
                 if (this.Items(iActivityTypeID).Dirty)
                 {
-                    CDatabaseManager.GetInstance().SetRecord(DataType.ActivityType, (object)this.Items(iActivityTypeID));
+                    CDatabaseManager.GetInstance().SetRecord(DataType.ActivityType, this.Items(iActivityTypeID));
                 }
             }
 
@@ -483,8 +481,7 @@ namespace BRATEZA.ConfigurationSettings
         {
             try
             {
-                int iRecordCount = 0;
-                iRecordCount = CDatabaseManager.GetInstance().GetRowCount(TableType.Activity);
+                int iRecordCount = CDatabaseManager.GetInstance().GetRowCount(TableType.Activity);
                 // Nothing is pruned while the row count is at or below the limit, even right after
                 // the limit was raised.
                 if (iRecordCount > m_iActivityLogSize)
@@ -496,14 +493,14 @@ namespace BRATEZA.ConfigurationSettings
                     // 99999 give an excess of 6, so the date is read from the sixth returned row
                     // (index 5). If fewer rows come back, the indexer throws and the catch below
                     // reports it.
-                    DateTime o = (DateTime)CDatabaseManager.GetInstance().GetDataTable(TableType.ActivityLog, ConditionType.GetEntriesAfterActivityLogSize, (iRecordCount - m_iActivityLogSize).ToString()).Rows[iRecordCount - m_iActivityLogSize - 1]["CreateDate"];
+                    DateTime dCutoff = (DateTime)CDatabaseManager.GetInstance().GetDataTable(TableType.ActivityLog, ConditionType.GetEntriesAfterActivityLogSize, (iRecordCount - m_iActivityLogSize).ToString()).Rows[iRecordCount - m_iActivityLogSize - 1]["CreateDate"];
                     // The quoted separators keep '/', ':' and '.' literal under any current
                     // culture, so this form has zero-padded fields and milliseconds.
-                    arrFilterCriteria.Add(o.ToString("MM'/'dd'/'yyyy HH':'mm':'ss'.'fff"));
+                    arrFilterCriteria.Add(dCutoff.ToString("MM'/'dd'/'yyyy HH':'mm':'ss'.'fff"));
                     // This is a second form of the same cutoff, with no zero padding and no
                     // milliseconds. Both strings go to DeleteRecord together as its filter
                     // criteria.
-                    arrFilterCriteria.Add(o.Month.ToString() + "/" + o.Day.ToString() + "/" + o.Year.ToString() + " " + o.Hour.ToString() + ":" + o.Minute.ToString() + ":" + o.Second.ToString());
+                    arrFilterCriteria.Add(dCutoff.Month.ToString() + "/" + dCutoff.Day.ToString() + "/" + dCutoff.Year.ToString() + " " + dCutoff.Hour.ToString() + ":" + dCutoff.Minute.ToString() + ":" + dCutoff.Second.ToString());
                     CDatabaseManager.GetInstance().DeleteRecord(DataType.Activity, arrFilterCriteria);
                 }
             }
@@ -589,11 +586,10 @@ namespace BRATEZA.ConfigurationSettings
                     {
                         // The overload without a panel ID passes an empty string, which skips this
                         // account lookup.
-                        CAccountData AccountData = CAccountData.Create();
                         try
                         {
                             //Get the Panel type and name based on panel identifier
-                            AccountData = (CAccountData)CDatabaseManager.GetInstance().GetRecord(DataType.Account, sPanelID.ToString());
+                            CAccountData AccountData = (CAccountData)CDatabaseManager.GetInstance().GetRecord(DataType.Account, sPanelID.ToString());
                             ActivityLogEntry.PanelName = AccountData.Name;
                             ActivityLogEntry.PanelType = AccountData.Type;
                             // Trailing commas are stripped from the stored account number.
