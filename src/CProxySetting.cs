@@ -101,12 +101,12 @@ namespace BRATEZA.ConfigurationSettings
                 m_sLoggedUserName = value;
             }
         }
-        public void AddData(CProxyData objProxycredential)
+        public void AddData(CProxyData objProxyData)
         {
             if (m_oProxySetting != null)
             {
                 // This changes memory only, until UpdateData stores the entry.
-                m_oProxySetting.Add(objProxycredential);
+                m_oProxySetting.Add(objProxyData);
             }
         }
         public static void ReloadData()

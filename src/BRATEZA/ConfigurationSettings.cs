@@ -269,11 +269,11 @@ namespace BRATEZA
             {
                 for (int iCount = 0; iCount < m_oVPNSetting.Count; iCount++)
                 {
-                    CVPNData vpnData1 = (CVPNData)m_oVPNSetting[iCount];
+                    CVPNData oCurrentData = (CVPNData)m_oVPNSetting[iCount];
 
-                    if (vpnData1.VPNID == vpnID)
+                    if (oCurrentData.VPNID == vpnID)
                     {
-                        vpnData = vpnData1;
+                        vpnData = oCurrentData;
                         break;
                     }
                 }
@@ -1340,12 +1340,12 @@ namespace BRATEZA.ConfigurationSettings
             // whose IDs fall outside 1 to Count.
             foreach (DictionaryEntry kvp in m_oEncryptionSetting)
             {
-                CEncryptionData OEncryptionData = (CEncryptionData)kvp.Value;
-                if (OEncryptionData != null && OEncryptionData.Dirty == true)
+                CEncryptionData oEncryptionData = (CEncryptionData)kvp.Value;
+                if (oEncryptionData != null && oEncryptionData.Dirty == true)
                 {
-                    CDatabaseManager.GetInstance().SetRecord(DataType.EncryptionKey, OEncryptionData);
-                    OEncryptionData.Dirty = false;
-                    CActivityTypeSettings.GetInstance().WriteToActivity(eActivityTypesID.EncryptionData_Changed, LoggedUser, m_oResourceManger.GetResourceString("R5M_ENCRYPTION_SETTINGS_1", "Encryption Setting changed.") + " [ID = " + OEncryptionData.ID.ToString() + "]");
+                    CDatabaseManager.GetInstance().SetRecord(DataType.EncryptionKey, oEncryptionData);
+                    oEncryptionData.Dirty = false;
+                    CActivityTypeSettings.GetInstance().WriteToActivity(eActivityTypesID.EncryptionData_Changed, LoggedUser, m_oResourceManger.GetResourceString("R5M_ENCRYPTION_SETTINGS_1", "Encryption Setting changed.") + " [ID = " + oEncryptionData.ID.ToString() + "]");
                 }
             }
         }
